@@ -254,13 +254,13 @@ namespace BatteryPluginControl
             if (!_initializing)
             {
                 int data = (int)_batteryLevelSlider.Value;
-                string temp = data.ToString();
+                string temp = ((int)Math.Ceiling(data * 2.55)).ToString();
 
                 // Update Simulator Via proxy type 2
                 if (_simPluginProxy != null)
                 {
-                    // The slider's 0–100 value is sent as is, with no scaling back to 0–255, while
-                    // reads divide by 2.55, so a slider value of 50 is sent as "level=50".
+                    // The slider's 0–100 value is sent on the simulator's 0–255 scale, rounded up so
+                    // that the reads' division by 2.55 gives it back: 50 is sent as "level=128".
                     _simPluginProxy.InvokeProxy((uint)BatteryActionCode.SetLevel, "level=" + temp);
                 }
             }
