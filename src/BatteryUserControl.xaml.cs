@@ -253,14 +253,15 @@ namespace BatteryPluginControl
         {
             if (!_initializing)
             {
-                int data = (int)_batteryLevelSlider.Value;
+                int data = (int)Math.Round(_batteryLevelSlider.Value, MidpointRounding.AwayFromZero);
                 string temp = ((int)Math.Ceiling(data * 2.55)).ToString();
 
                 // Update Simulator Via proxy type 2
                 if (_simPluginProxy != null)
                 {
-                    // The slider's 0–100 value is sent on the simulator's 0–255 scale, rounded up so
-                    // that the reads' division by 2.55 gives it back: 50 is sent as "level=128".
+                    // The slider's 0–100 value, rounded as its box shows it, is sent on the simulator's
+                    // 0–255 scale, rounded up so that the reads' division by 2.55 gives it back: a
+                    // slider at 49.6, shown as 50, is sent as "level=128".
                     _simPluginProxy.InvokeProxy((uint)BatteryActionCode.SetLevel, "level=" + temp);
                 }
             }
