@@ -69,7 +69,7 @@ namespace BatteryPluginControl
                         // The simulator reports level on a 0–255 scale; dividing by 2.55 maps it
                         // to the slider's 0–100, truncating toward zero, so 128 shows as 50 and
                         // 255 as 100.
-                        int uiValue = (int)(Int32.Parse(temp) / 2.55);
+                        int uiValue = (int)(data / 2.55);
                         _batteryLevelSlider.Value = uiValue;
                     }
 
@@ -78,14 +78,14 @@ namespace BatteryPluginControl
                     {
                         // The charging state is read only while a charger is attached; with no
                         // charger both boxes are cleared.
-                        if (Int32.Parse(temp) == 1)
+                        if (data == 1)
                         {
                             _attachChargerCheckBox.IsChecked = true;
 
                             temp = _simPluginProxy.InvokeProxy((uint)BatteryActionCode.GetCharging, "charging");
                             if (temp != null && Int32.TryParse(temp, out data))
                             {
-                                if (Int32.Parse(temp) == 1)
+                                if (data == 1)
                                 {
                                     _isChargingCheckBox.IsChecked = true;
                                 }
