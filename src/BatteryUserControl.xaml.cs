@@ -173,7 +173,6 @@ namespace BatteryPluginControl
                     if (field == "charger")
                     {
                         temp = _simPluginProxy.InvokeProxy((uint)BatteryActionCode.GetChargerValid, "chargerValid");
-                        value = 0;
                         if (temp != null && Int32.TryParse(temp, out value))
                         {
                             // The state is only written when it differs from the checkbox, so a
@@ -197,7 +196,6 @@ namespace BatteryPluginControl
                     if (field == "charging")
                     {
                         temp = _simPluginProxy.InvokeProxy((uint)BatteryActionCode.GetCharging, "charging");
-                        value = 0;
                         if (temp != null && Int32.TryParse(temp, out value))
                         {
                             if (value == 1 && _isChargingCheckBox.IsChecked == false)
