@@ -239,11 +239,9 @@ namespace BatteryPluginControl
                 {
                     _pendingUpdate.Add(field);
                 }
-                EventArgs e = new EventArgs();
-                object[] parameters = new object[] { sender, e };
                 // One callback is posted per notice, but each drains the whole queue, so later
                 // callbacks may find it empty and do nothing.
-                this.Dispatcher.BeginInvoke(new EventHandler(OnUpdateSignalReceived), DispatcherPriority.Normal, parameters);
+                this.Dispatcher.BeginInvoke(new EventHandler(OnUpdateSignalReceived), DispatcherPriority.Normal, sender, new EventArgs());
 			}
         }
 
