@@ -10,7 +10,7 @@ namespace BatteryPluginControl
 	/// <summary>
 	/// Interaction logic for BatteryUserControl.xaml
 	/// </summary>
-    [CLSIDAttribute(17393116)]
+    [CLSIDAttribute(_proxyId)]
 	public partial class BatteryUserControl : System.Windows.Controls.UserControl, IPluginUserControl
 	{
         /// <summary>
@@ -29,7 +29,7 @@ namespace BatteryPluginControl
 
 		static readonly string _pluginName = "Battery Settings";
 
-        static readonly UInt32 _proxyId = 17393116;
+        const UInt32 _proxyId = 17393116;
 
         public string PluginName
         {
