@@ -252,7 +252,6 @@ namespace BatteryPluginControl
                 int data = (int)Math.Round(_batteryLevelSlider.Value, MidpointRounding.AwayFromZero);
                 string temp = ((int)Math.Ceiling(data * 2.55)).ToString();
 
-                // Update Simulator Via proxy type 2
                 if (_simPluginProxy != null)
                 {
                     // The slider's 0–100 value, rounded as its box shows it, is sent on the simulator's
